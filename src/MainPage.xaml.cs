@@ -60,7 +60,21 @@ namespace Поздравления
 
             noneImg.Source = image1.Source;
             br = (SolidColorBrush)textBox1.Background;
+            comboBox1.ItemsSource = App.ViewModel.Items.Select(item => item.LineOne).Distinct().ToList();
             comboBox1.DropDownList.SelectionChanged += new System.Windows.Controls.SelectionChangedEventHandler(DropDownList_SelectionChanged);
+        }
+        void DropDownList_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            comboBox1.SelectedItem = comboBox1.DropDownList.SelectedItem;
+            comboBox1.CollapseList();
+            App.ViewModel.ItemsNew.Clear();
+            for (int i = 0; i < App.ViewModel.Items.Count; i++)
+            {
+                if (App.ViewModel.Items[i].LineOne == (string)comboBox1.SelectedItem)
+                {
+                    App.ViewModel.ItemsNew.Add(App.ViewModel.Items[i]);
+                }
+            }
         }
         void MainPage_BackKeyPress(object sender, CancelEventArgs e)
         {
