@@ -40,7 +40,7 @@ namespace Поздравления {
             set {
                 DropDownList.ItemsSource = value;
 
-                SelectedItem = value.Cast<object>( ).First( );
+                SelectedItem = value == null ? null : value.Cast<object>( ).FirstOrDefault( );
             }
         }
 
@@ -50,7 +50,7 @@ namespace Поздравления {
             }
             set {
                 selectedItem = value;
-                SelectedValueTextBlock.Text = value.ToString( );
+                SelectedValueTextBlock.Text = Convert.ToString( value );
             }
         }
 
