@@ -23,7 +23,7 @@ namespace Поздравления
         SolidColorBrush br;
         Image noneImg = new Image();
         bool work1 = false, work2 = false;
-        double n, offset;
+        double n, offset, height;
 
         Storyboard sba1 = new System.Windows.Media.Animation.Storyboard();
         DoubleAnimation daa1 = new System.Windows.Media.Animation.DoubleAnimation();
@@ -991,6 +991,7 @@ namespace Поздравления
             {
                 offset = scrollViewer2.VerticalOffset;
                 n = scrollViewer2.ScrollableHeight;
+                height = n;
                 if (offset > n - x) { n = offset; } else { n = n - x; }
                 Thread thGo = new Thread(new ThreadStart(animDownGo));
                 thGo.Start();
@@ -1014,9 +1015,10 @@ namespace Поздравления
         {
             for (int i = 0; i < 180; i += 6)
             {
+                int angle = i;
                 rotate.Dispatcher.BeginInvoke(() =>
                 {
-                    rotate.Angle = i;
+                    rotate.Angle = angle;
                 });
                 Thread.Sleep(1);
             }
@@ -1026,9 +1028,10 @@ namespace Поздравления
         {
             for (int i = 180; i > 0; i -= 6)
             {
+                int angle = i;
                 rotate.Dispatcher.BeginInvoke(() =>
                 {
-                    rotate.Angle = i;
+                    rotate.Angle = angle;
                 });
                 Thread.Sleep(1);
             }
@@ -1036,11 +1039,12 @@ namespace Поздравления
         }
         private void scrollDown()
         {
-            for (double i = n; i < scrollViewer2.ScrollableHeight; i += 4)
+            for (double i = n; i < height; i += 4)
             {
+                double y = i;
                 scrollViewer2.Dispatcher.BeginInvoke(() =>
                 {
-                    scrollViewer2.ScrollToVerticalOffset(i);
+                    scrollViewer2.ScrollToVerticalOffset(y);
                 });
                 Thread.Sleep(2);
             }
@@ -1050,9 +1054,10 @@ namespace Поздравления
         {
             for (double i = n; i > 0; i -= 4)
             {
+                double y = i;
                 scrollViewer2.Dispatcher.BeginInvoke(() =>
                 {
-                    scrollViewer2.ScrollToVerticalOffset(i);
+                    scrollViewer2.ScrollToVerticalOffset(y);
                 });
                 Thread.Sleep(2);
             }
@@ -1088,19 +1093,23 @@ namespace Поздравления
                 }
             });
             Thickness th = new Thickness();
-            image3.Dispatcher.BeginInvoke(() => { th = image3.Margin; });
+            ManualResetEvent read = new ManualResetEvent(false);
+            image3.Dispatcher.BeginInvoke(() => { th = image3.Margin; read.Set(); });
+            read.WaitOne();
             double start = 0;
             if (work1 || work2) { start = 20; }
             for (double i = start; i <= start + 10; i++)
             {
                 th.Top = i;
-                image3.Dispatcher.BeginInvoke(() => { image3.Margin = th; });
+                Thickness margin = th;
+                image3.Dispatcher.BeginInvoke(() => { image3.Margin = margin; });
                 Thread.Sleep(10);
             }
             for (double i = start + 10; i >= start; i--)
             {
                 th.Top = i;
-                image3.Dispatcher.BeginInvoke(() => { image3.Margin = th; });
+                Thickness margin = th;
+                image3.Dispatcher.BeginInvoke(() => { image3.Margin = margin; });
                 Thread.Sleep(10);
             }
             Thread s = new Thread(stop);
