@@ -99,7 +99,7 @@ namespace Поздравления
 
         private void image1_Tap(object sender, GestureEventArgs e)
         {
-            layot = false;
+            layout = false;
             image3.Margin = new Thickness(0, 20, 12, 0);
             if (work2) { Thread t = new Thread(new ThreadStart(teColor)); t.Start(); };
             if (imageP == "" && !work2 && textP == "")
@@ -141,7 +141,7 @@ namespace Поздравления
         }
         private void image2_Tap(object sender, GestureEventArgs e)
         {
-            layot = false;
+            layout = false;
             image3.Margin = new Thickness(0, 20, 12, 0);
             if (work2) { Thread t = new Thread(new ThreadStart(teColor)); t.Start(); };
             if (imageP == "" && !work2 && textP == "")
@@ -198,7 +198,7 @@ namespace Поздравления
         }
         private void TextBlock_Tap(object sender, GestureEventArgs e)
         {
-            layot = false;
+            layout = false;
             image3.Margin = new Thickness(0, 20, 12, 0);
             if (work1) { Thread t = new Thread(new ThreadStart(teColor)); t.Start(); };
             if (textP == "" && !work1 && imageP == "")
@@ -853,8 +853,8 @@ namespace Поздравления
             }
             else
             {
-                Thread errImput = new Thread(new ThreadStart(this.errImput));
-                errImput.Start();
+                Thread errInput = new Thread(new ThreadStart(this.errInput));
+                errInput.Start();
             }
         }
         private void btnMms_Click(object sender, RoutedEventArgs e)
@@ -884,8 +884,8 @@ namespace Поздравления
             }
             else
             {
-                Thread errImput = new Thread(new ThreadStart(this.errImput));
-                errImput.Start();
+                Thread errInput = new Thread(new ThreadStart(this.errInput));
+                errInput.Start();
             }
         }
         private void btnEmail_Click(object sender, RoutedEventArgs e)
@@ -916,11 +916,11 @@ namespace Поздравления
             }
             else
             {
-                Thread errImput = new Thread(new ThreadStart(this.errImput));
-                errImput.Start();
+                Thread errInput = new Thread(new ThreadStart(this.errInput));
+                errInput.Start();
             }
         }
-        private void errImput()
+        private void errInput()
         {
             for (int i = 0; i < 4; i++)
             {
@@ -985,7 +985,7 @@ namespace Поздравления
 
         private void image3_Tap(object sender, GestureEventArgs e)
         {
-            layot = false;
+            layout = false;
             int x = 50;
             if ((int)rotate.Angle == 0)
             {
@@ -1064,20 +1064,20 @@ namespace Поздравления
             scrollViewer2.Dispatcher.BeginInvoke(() => { scrollViewer2.ScrollToVerticalOffset(0); });
         }
 
-        bool layot = true, addEvent = true;
+        bool layout = true, addEvent = true;
         private void scrollViewer2_LayoutUpdated(object sender, EventArgs e)
         {
-            if (layot)
+            if (layout)
             {
                 if (scrollViewer2.VerticalOffset == 0 || scrollViewer2.VerticalOffset == scrollViewer2.ScrollableHeight)
                 {
-                    layot = false;
-                    Thread t = new Thread(animLayot);
+                    layout = false;
+                    Thread t = new Thread(animLayout);
                     t.Start();
                 }
             }
         }
-        private void animLayot()
+        private void animLayout()
         {
             scrollViewer2.Dispatcher.BeginInvoke(() =>
             {
@@ -1118,12 +1118,12 @@ namespace Поздравления
         private void stop()
         {
             Thread.Sleep(50);
-            layot = true;
+            layout = true;
         }
         private void stop2()
         {
             Thread.Sleep(200);
-            layot = true;
+            layout = true;
         }
 
         private void panorama_SelectionChanged(object sender, SelectionChangedEventArgs e)
