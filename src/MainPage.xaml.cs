@@ -768,9 +768,9 @@ namespace Поздравления
                 btnSms.IsEnabled = false;
                 btnMms.IsEnabled = false;
                 InputScope inputScope = new InputScope();
-                InputScopeName InputScopeName = new InputScopeName();
-                InputScopeName.NameValue = InputScopeNameValue.EmailSmtpAddress;
-                inputScope.Names.Add(InputScopeName);
+                InputScopeName inputScopeName = new InputScopeName();
+                inputScopeName.NameValue = InputScopeNameValue.EmailSmtpAddress;
+                inputScope.Names.Add(inputScopeName);
                 textBox1.InputScope = inputScope;
             }
             else
@@ -787,9 +787,9 @@ namespace Поздравления
                     btnMms.IsEnabled = true;
                 }
                 InputScope inputScope = new InputScope();
-                InputScopeName InputScopeName = new InputScopeName();
-                InputScopeName.NameValue = InputScopeNameValue.Digits;
-                inputScope.Names.Add(InputScopeName);
+                InputScopeName inputScopeName = new InputScopeName();
+                inputScopeName.NameValue = InputScopeNameValue.Digits;
+                inputScope.Names.Add(inputScopeName);
                 textBox1.InputScope = inputScope;
             }
         }
